@@ -62,8 +62,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Plays one step, then two frames so that the screen settles: a menu button, esc, wait:SECONDS, drift:SCORE:MULTIPLIER,
-    /// slide:SPEED, hit or finish.
+    /// Plays one step, then two frames so that the screen settles: a menu button, esc,
+    /// wait:SECONDS, drift:SCORE:MULTIPLIER, slide:SPEED, hit or finish.
     /// </summary>
     static void Step(string step)
     {
