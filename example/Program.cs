@@ -68,10 +68,6 @@ public static class Program
     static void Step(string step)
     {
         string[] part = step.Split(':');
-        GameObject car = GameObject.Find("PlayerCar");
-        GameController game = car == null ? null : GameObject.Find("GameController").GetComponent<GameController>();
-        MenuController menu = GameObject.Find("Menu")?.GetComponent<MenuController>();
-        MethodInfo button = typeof(MenuController).GetMethod(part[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
         if (part[0] == "esc")
         {
             Engine.Frame(KeyCode.Escape);
@@ -86,6 +82,10 @@ public static class Program
             }
             return;
         }
+        GameObject car = GameObject.Find("PlayerCar");
+        GameController game = car == null ? null : GameObject.Find("GameController").GetComponent<GameController>();
+        MenuController menu = GameObject.Find("Menu")?.GetComponent<MenuController>();
+        MethodInfo button = typeof(MenuController).GetMethod(part[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
         if (game != null && part[0] == "drift")
         {
             // As the full game's car controller leaves the live combo and its texts.

@@ -29,8 +29,8 @@ namespace UnityEngine
 
         internal static KeyCode? pressed;
         internal static AsyncOperation loading;
-        static readonly List<(float time, MonoBehaviour owner, string method)> invokes = new List<(float, MonoBehaviour, string)>();
-        static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)>();
+        internal static readonly List<(float time, MonoBehaviour owner, string method)> invokes = new List<(float, MonoBehaviour, string)>();
+        internal static readonly List<(MonoBehaviour owner, IEnumerator routine)> coroutines = new List<(MonoBehaviour, IEnumerator)>();
 
         /// <summary>
         /// One frame: Start then Update on active behaviours, due Invokes, coroutines and the scene
@@ -63,11 +63,9 @@ namespace UnityEngine
             }
             foreach (var coroutine in coroutines.ToArray())
             {
-                if (coroutine.owner.gameObject.destroyed || !coroutine.owner.gameObject.activeInHierarchy)
-                {
-                    coroutines.Remove(coroutine);
-                }
-                else if (!(coroutine.routine.Current is AsyncOperation wait && !wait.isDone) && !coroutine.routine.MoveNext())
+                GameObject owner = coroutine.owner.gameObject;
+                if (owner.destroyed || !owner.activeInHierarchy
+                    || (!(coroutine.routine.Current is AsyncOperation wait && !wait.isDone) && !coroutine.routine.MoveNext()))
                 {
                     coroutines.Remove(coroutine);
                 }
@@ -102,19 +100,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static void Invoke(MonoBehaviour owner, string method, float delay)
-        {
-            invokes.Add((Time.time + delay, owner, method));
-        }
-
-        internal static void StartCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            if (routine.MoveNext())
-            {
-                coroutines.Add((owner, routine));
-            }
-        }
     }
 
     public class Object
@@ -122,19 +107,18 @@ namespace UnityEngine
         public string name;
 
         /// <summary>Removes a game object and its children: no more updates, not found.</summary>
-        public static void Destroy(Object obj)
+        public static void Destroy(GameObject obj)
         {
-            GameObject gone = obj as GameObject ?? ((Component)obj).gameObject;
-            foreach (GameObject o in Engine.scene.Where(o => o.IsUnder(gone)).ToArray())
+            foreach (GameObject o in Engine.scene.Where(o => o.IsUnder(obj)).ToArray())
             {
                 o.destroyed = true;
                 Engine.scene.Remove(o);
             }
         }
 
-        public static void DontDestroyOnLoad(Object target)
+        public static void DontDestroyOnLoad(GameObject target)
         {
-            (target as GameObject ?? ((Component)target).gameObject).Root().kept = true;
+            target.Root().kept = true;
         }
     }
 
@@ -235,7 +219,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.Invoke(this, methodName, time);
+            Engine.invokes.Add((Time.time + time, this, methodName));
         }
 
         public void StartCoroutine(string methodName)
@@ -246,7 +230,10 @@ namespace UnityEngine
         /// <summary>Runs the routine to its first yield now, then a step a frame.</summary>
         public void StartCoroutine(IEnumerator routine)
         {
-            Engine.StartCoroutine(this, routine);
+            if (routine.MoveNext())
+            {
+                Engine.coroutines.Add((this, routine));
+            }
         }
 
         /// <summary>Calls a method by name, private or public, as Unity calls its messages.</summary>
