@@ -101,63 +101,63 @@ public class CarOZellik : MonoBehaviour
                 {
                     // Drift leaderboards exist only for scene indices 1 to 15; other scenes save a
                     // local best but submit nothing.
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_1", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_1", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 2)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_2", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_2", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 3)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_3", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_3", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 4)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_4", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_4", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 5)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_5", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_5", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 6)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_6", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_6", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 7)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_7", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_7", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 8)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_8", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_8", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 9)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_9", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_9", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 10)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_10", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_10", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 11)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_11", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_11", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 12)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_12", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_12", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 13)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_13", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_13", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 14)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_14", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_14", (long)gameController.toplamDriftScore);
                 }
                 else if (Application.loadedLevel == 15)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_15", (long)gameController.toplamDriftScore);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TRACK_15", (long)gameController.toplamDriftScore);
                 }
             }
 
@@ -170,63 +170,63 @@ public class CarOZellik : MonoBehaviour
                 {
                     // Time is submitted as whole seconds, dropping fractions; two runs in the same
                     // second post the same value.
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_1", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_1", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 2)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_2", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_2", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 3)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_3", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_3", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 4)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_4", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_4", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 5)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_5", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_5", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 6)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_6", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_6", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 7)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_7", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_7", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 8)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_8", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_8", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 9)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_9", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_9", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 10)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_10", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_10", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 11)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_11", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_11", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 12)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_12", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_12", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 13)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_13", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_13", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 14)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_14", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_14", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 15)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_15", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_15", (int)gameController.gameTimer);
                 }
 
                 // Pads seconds to two digits, giving m:ss followed by a fixed ":000" field.
@@ -247,63 +247,63 @@ public class CarOZellik : MonoBehaviour
                 ObscuredPrefs.SetFloat("BestTime" + Application.loadedLevel, gameController.gameTimer);
                 if (Application.loadedLevel == 1)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_1", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_1", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 2)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_2", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_2", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 3)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_3", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_3", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 4)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_4", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_4", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 5)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_5", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_5", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 6)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_6", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_6", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 7)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_7", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_7", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 8)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_8", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_8", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 9)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_9", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_9", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 10)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_10", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_10", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 11)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_11", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_11", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 12)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_12", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_12", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 13)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_13", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_13", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 14)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_14", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_14", (int)gameController.gameTimer);
                 }
                 else if (Application.loadedLevel == 15)
                 {
-                    SA_Singleton<GooglePlayManager>.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_15", (int)gameController.gameTimer);
+                    GooglePlayManager.instance.SubmitScoreById("LEADERBOARD_ID_DRIFT_TIME_15", (int)gameController.gameTimer);
                 }
 
                 if (gameController.gameTimer%60 < 10)
