@@ -74,8 +74,7 @@ public class CarOZellik : MonoBehaviour
             {
                 // Coins are 1.5 per drift point plus 10 per second left. Example: total drift
                 // 1000, max 120, timer 90 gives 1500 + 300 = 1800.
-                ObscuredFloat ToplamPara = toplamPara + gameController.toplamDriftScore*1.5f + (gameController.levelMaxTime - gameController.gameTimer)*10;
-                ObscuredPrefs.SetFloat("ToplamPara", ToplamPara);
+                ObscuredPrefs.SetFloat("ToplamPara", toplamPara + gameController.toplamDriftScore*1.5f + (gameController.levelMaxTime - gameController.gameTimer)*10);
 
                 // The shown time coins are truncated to int while the saved balance keeps the
                 // fraction.
@@ -84,8 +83,7 @@ public class CarOZellik : MonoBehaviour
             }
             else
             {
-                ObscuredFloat ToplamPara = toplamPara + gameController.toplamDriftScore * 1.5f;
-                ObscuredPrefs.SetFloat("ToplamPara", ToplamPara);
+                ObscuredPrefs.SetFloat("ToplamPara", toplamPara + gameController.toplamDriftScore * 1.5f);
 
                 gameController.timeCoinsScoreText.text = "0";
                 gameController.coinsScoreText.text = string.Empty + (int)(gameController.toplamDriftScore * 1.5f);
