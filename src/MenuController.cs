@@ -152,9 +152,9 @@ public class MenuController : MonoBehaviour
 	void Update () {
         // Coins are cut down to a whole number for display, so 1234.9 shows as 1234. The texts are
         // rewritten every frame.
-        toplamParaText[0].text = "" + (int)(float)toplamPara;
-        toplamParaText[1].text = "" + (int)(float)toplamPara;
-        toplamParaText[2].text = "" + (int)(float)toplamPara;
+        toplamParaText[0].text = "" + (int)toplamPara;
+        toplamParaText[1].text = "" + (int)toplamPara;
+        toplamParaText[2].text = "" + (int)toplamPara;
         driftGuc.fillAmount = driftGucScore;
         speedGuc.fillAmount = hizGucScore;
         accGuc.fillAmount = accGucScore;
