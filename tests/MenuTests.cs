@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The main menu's jobs and the rules they rest on.</summary>
+/// <summary>The main menu: shops, settings, leaderboards, coin videos, paint, back key and ads.</summary>
 public class MenuTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The jobs on a track and anywhere, and the rules they rest on.</summary>
+/// <summary>A race on a track, the showroom spin and the keep-alive sound.</summary>
 public class TrackTests
 {
     [Fact]
